@@ -1,0 +1,54 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The engine's state is static, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Loads a test's scene, built as a scene file would hold it, and runs it frame by frame with a keyboard
+/// connected; pads a test adds are removed after it.
+/// </summary>
+public abstract class SceneTest : IDisposable
+{
+    protected readonly Keyboard keyboard = InputSystem.AddDevice<Keyboard>();
+
+    protected static void Load(Action build)
+    {
+        SceneManager.AddScene("Test", build);
+        SceneManager.LoadScene("Test");
+    }
+
+    protected static void Run(int frames = 1)
+    {
+        for (int i = 0; i < frames; i++)
+            Engine.Frame(1f / 60f);
+    }
+
+    /// <summary>Holds the button for the frames, then lets it go.</summary>
+    protected static void Hold(ButtonControl button, int frames = 1)
+    {
+        button.SetPressed(true);
+        Run(frames);
+        button.SetPressed(false);
+    }
+
+    /// <summary>An object with a rigidbody and a unit box collider.</summary>
+    protected static GameObject Body(string name, Vector3 position, string tag = "Untagged")
+    {
+        var go = new GameObject(name) { tag = tag };
+        go.transform.position = position;
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<BoxCollider>();
+        return go;
+    }
+
+    public void Dispose()
+    {
+        foreach (InputDevice device in InputSystem.devices.ToArray())
+            InputSystem.RemoveDevice(device);
+    }
+}
