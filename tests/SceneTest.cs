@@ -36,6 +36,24 @@ public abstract class SceneTest : IDisposable
         button.SetPressed(false);
     }
 
+    /// <summary>Loads the example's Game scene as the program does and runs past the 0.1 s pad check.</summary>
+    protected static void LoadGame()
+    {
+        Scenes.Register();
+        SceneManager.LoadScene("Game");
+        Run(10);
+    }
+
+    /// <summary>Holds the key until done (at most 20 s), then lets it go and runs one frame.</summary>
+    protected void DriveUntil(Key key, Func<bool> done)
+    {
+        keyboard[key].SetPressed(true);
+        for (int i = 0; i < 1200 && !done(); i++)
+            Run();
+        keyboard[key].SetPressed(false);
+        Run();
+    }
+
     /// <summary>An object with a rigidbody and a unit box collider.</summary>
     protected static GameObject Body(string name, Vector3 position, string tag = "Untagged")
     {
