@@ -21,13 +21,9 @@ public class PhysicsZoneTests : SceneTest
         GameObject body = null;
         Load(() =>
         {
-            var zone = new GameObject("KnockZone");
-            zone.AddComponent<BoxCollider>().isTrigger = true;
-            zone.GetComponent<BoxCollider>().size = new Vector3(10f, 1f, 1f);
-            zone.AddComponent<DroneKnock>().droneLayer = 1 << 9;
-            var universal = new GameObject("UniversalKnock");
+            Trigger("KnockZone", new Vector3(10f, 1f, 1f)).AddComponent<DroneKnock>().droneLayer = 1 << 9;
+            GameObject universal = Trigger("UniversalKnock", Vector3.one);
             universal.transform.position = new Vector3(20f, 0f, 0f);
-            universal.AddComponent<BoxCollider>().isTrigger = true;
             universal.AddComponent<UniversalKnock>();
             controlled = Drone("Controlled", new Vector3(-3f, 0f, -5f), 9);
             uncontrolled = Drone("Uncontrolled", new Vector3(0f, 0f, -5f), 9);
@@ -56,8 +52,7 @@ public class PhysicsZoneTests : SceneTest
         ParticleSystem p1 = null, p2 = null;
         Load(() =>
         {
-            PlugHole hole = new GameObject("PlugHole").AddComponent<PlugHole>();
-            hole.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            PlugHole hole = Trigger("PlugHole", Vector3.one).AddComponent<PlugHole>();
             pushZone = new GameObject("DronePushZone");
             knock = pushZone.AddComponent<DroneKnock>();
             p1 = new GameObject("Wind1").AddComponent<ParticleSystem>();

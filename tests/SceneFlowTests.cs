@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
@@ -65,15 +64,10 @@ public class SceneFlowTests : SceneTest
         LoadMenu();
         bool quit = false;
         Action onQuit = () => quit = true;
-        var output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
         Application.quitting += onQuit;
-        Scenes.Menu.ExitGame();
+        Assert.Contains("Game Quit", Logged(Scenes.Menu.ExitGame));
         Application.quitting -= onQuit;
-        Console.SetOut(console);
         Assert.True(quit);
-        Assert.Contains("Game Quit", output.ToString());
     }
 
     [Fact]

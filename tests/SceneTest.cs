@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -52,6 +53,27 @@ public abstract class SceneTest : IDisposable
             Run();
         keyboard[key].SetPressed(false);
         Run();
+    }
+
+    /// <summary>What the action writes to the console, the engine's Debug log among it.</summary>
+    protected static string Logged(Action action)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        action();
+        Console.SetOut(console);
+        return output.ToString();
+    }
+
+    /// <summary>An object with a trigger box collider.</summary>
+    protected static GameObject Trigger(string name, Vector3 size)
+    {
+        var go = new GameObject(name);
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.size = size;
+        box.isTrigger = true;
+        return go;
     }
 
     /// <summary>An object with a rigidbody and a unit box collider.</summary>
