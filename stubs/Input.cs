@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine.InputSystem
 {
-    public enum Key { None, A, D, E, R, S, W, Tab, Enter, Backspace, UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum Key { A, D, E, R, S, W, Tab, Enter, Backspace, UpArrow, DownArrow, LeftArrow, RightArrow }
 
     public static class InputSystem
     {
