@@ -28,8 +28,12 @@ public static class Program
             foreach (string word in line.Split(' ', StringSplitOptions.RemoveEmptyEntries))
             {
                 if (int.TryParse(word, out int count)) frames = count;
-                else if (word == "start" && Scenes.Menu) Scenes.Menu.StartGame();
-                else if (word == "exit" && Scenes.Menu) Scenes.Menu.ExitGame();
+                else if (word == "start" || word == "exit")
+                {
+                    if (!Scenes.Menu) Console.WriteLine("No menu in this scene");
+                    else if (word == "start") Scenes.Menu.StartGame();
+                    else Scenes.Menu.ExitGame();
+                }
                 else if (Enum.TryParse(word, true, out Key key)) held.Add(key);
                 else Console.WriteLine("Unknown word: " + word);
             }

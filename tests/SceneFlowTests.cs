@@ -16,7 +16,7 @@ public class SceneFlowTests : SceneTest
     }
 
     [Fact]
-    public void TheRoverEnteringTheCutscenePlaysItOnce_ThenTheMenuLoads_TheDroneDoesNot()
+    public void TheRoverEnteringTheCutscenePlaysIt_ThenTheMenuLoads_TheDroneDoesNot()
     {
         LoadGame();
         CutsceneTrigger cutscene = Scenes.Cutscene;
