@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
-using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
