@@ -283,12 +283,13 @@ namespace UnityEngine
             }
 
             Collider[] live = Engine.components.OfType<Collider>().Where(c => c.live).ToArray();
+            bool[] detects = Array.ConvertAll(live, Detects);
             var touching = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < live.Length; i++)
                 for (int j = i + 1; j < live.Length; j++)
                 {
                     Collider a = live[i], b = live[j];
-                    if (!(Detects(a) || Detects(b)) || !a.bounds.Intersects(b.bounds)) continue;
+                    if (!(detects[i] || detects[j]) || !a.bounds.Intersects(b.bounds)) continue;
                     touching.Add((a, b));
                     if (contacts.ContainsKey((a, b))) continue;
                     contacts[(a, b)] = a.isTrigger || b.isTrigger;
