@@ -56,8 +56,7 @@ public class DroneAirPush : MonoBehaviour
         // --- Udržení ---
         if (isPushing && held)
         {
-            // Force is applied once per rendered frame, so the total push grows with the frame
-            // rate.
+            // The push is scaled by the frame time, so the total push is the same at any frame rate.
             PushObjects();
         }
 
@@ -85,7 +84,7 @@ public class DroneAirPush : MonoBehaviour
                     // Direction points outward from the drone; an object at the exact centre gets
                     // a zero vector and no force.
                     Vector3 dir = (obj.transform.position - transform.position).normalized;
-                    rb.AddForce(dir * pushForce, ForceMode.Impulse);
+                    rb.AddForce(dir * pushForce * Time.deltaTime, ForceMode.Impulse);
                 }
             }
         }

@@ -108,6 +108,23 @@ public class CollectPickupTests : SceneTest
     }
 
     [Fact]
+    public void AHeldPushGivesTheSameSpeedAtAnyFrameRate()
+    {
+        var speeds = new float[2];
+        for (int i = 0; i < 2; i++)
+        {
+            LoadGame();
+            int fps = 20 << (2 * i);
+            keyboard[Key.Enter].SetPressed(true);
+            for (int f = 0; f < fps / 4; f++)
+                Engine.Frame(1f / fps);
+            keyboard[Key.Enter].SetPressed(false);
+            speeds[i] = Scenes.Magnet.GetComponent<Rigidbody>().velocity.magnitude;
+        }
+        Assert.Equal(speeds[0], speeds[1], 1);
+    }
+
+    [Fact]
     public void TheMagnetOpensTheMetalWall_AndTheDoorConsumesIt()
     {
         LoadGame();
