@@ -69,10 +69,10 @@ public class CameraController : MonoBehaviour
             if (isIdle)
             {
                 StopAllCoroutines();
-                // On leaving idle, blends back to the follow pose captured in Awake. FollowPlayers
-                // keeps running in the same frames, so the coroutine and SmoothDamp both write the
-                // transform until the blend ends.
-                StartCoroutine(DoOverride(player1.position + startFollowOffset, startFollowRotation, baseFOV, idleTransitionOut));
+                // On leaving idle, blends back to player1 plus the follow offset and rotation captured
+                // in Awake. FollowPlayers keeps running in the same frames, so the coroutine and
+                // SmoothDamp both write the transform until the blend ends.
+                StartCoroutine(DoOverride(startFollowOffset, startFollowRotation, baseFOV, idleTransitionOut));
                 isIdle = false;
             }
 
@@ -90,7 +90,7 @@ public class CameraController : MonoBehaviour
                 Vector3 pos = player1.position + idlePositionOffset;
                 // The idle camera aims at player1 plus idleLookAtOffset from the idle position.
                 Quaternion rot = Quaternion.LookRotation((player1.position + idleLookAtOffset) - pos);
-                StartCoroutine(DoOverride(pos, rot, idleFOV, idleTransitionIn));
+                StartCoroutine(DoOverride(idlePositionOffset, rot, idleFOV, idleTransitionIn));
                 isIdle = true;
             }
         }
@@ -140,13 +140,14 @@ public class CameraController : MonoBehaviour
         float t = Mathf.InverseLerp(zoomStartEdge, 1f, edgeFactor);
         float targetFov = Mathf.Lerp(baseFOV, maxFOV, t);
 
-        // Lerp by deltaTime only approaches the target, so currentFov comes close to maxFOV but
-        // AtMaxFOV, which uses Approximately, may be true only after many frames.
-        currentFov = Mathf.Lerp(currentFov, targetFov, Time.deltaTime * fovSmooth);
+        // Starts from the FOV shown, so a blend out of idle is not overwritten. Lerp by deltaTime
+        // only approaches the target, so currentFov comes close to maxFOV but AtMaxFOV, which uses
+        // Approximately, may be true only after many frames.
+        currentFov = Mathf.Lerp(cam.fieldOfView, targetFov, Time.deltaTime * fovSmooth);
         cam.fieldOfView = currentFov;
     }
 
-    IEnumerator DoOverride(Vector3 pos, Quaternion rot, float fov, float transitionTime)
+    IEnumerator DoOverride(Vector3 offset, Quaternion rot, float fov, float transitionTime)
     {
         float t = 0f;
         Vector3 startPos = transform.position;
@@ -158,14 +159,14 @@ public class CameraController : MonoBehaviour
             // Timing uses deltaTime over transitionTime; the Max keeps a zero time from dividing
             // by zero and ends the blend in one frame.
             t += Time.deltaTime / Mathf.Max(0.0001f, transitionTime);
-            transform.position = Vector3.Lerp(startPos, pos, t);
+            transform.position = Vector3.Lerp(startPos, player1.position + offset, t);
             transform.rotation = Quaternion.Slerp(startRot, rot, t);
             cam.fieldOfView = Mathf.Lerp(startFov, fov, t);
             yield return null;
         }
 
         // Snaps to the exact end values, because t can overshoot 1 in the last step.
-        transform.position = pos;
+        transform.position = player1.position + offset;
         transform.rotation = rot;
         cam.fieldOfView = fov;
     }
