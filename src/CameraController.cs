@@ -115,8 +115,7 @@ public class CameraController : MonoBehaviour
         transform.position = Vector3.SmoothDamp(transform.position, target, ref followVelocity, 1f / followSmooth);
 
         // Měkké natočení k ROVER
-        Vector3 midTarget = player1.position;
-        Quaternion targetRot = Quaternion.LookRotation(midTarget - transform.position);
+        Quaternion targetRot = Quaternion.LookRotation(player1.position - transform.position);
         // Slerp by deltaTime*10 is a frame-rate-dependent ease toward looking at player1.
         transform.rotation = Quaternion.Slerp(transform.rotation, targetRot, Time.deltaTime * 10f);
     }
