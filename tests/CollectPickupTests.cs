@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
 
-/// <summary>Jobs 6, 7, 9 and 10 in the example's Game scene: collecting, the magnet, the walls and the air push.</summary>
+/// <summary>Collecting, the magnet, the walls and the air push in the example's Game scene.</summary>
 public class CollectPickupTests : SceneTest
 {
     [Fact]

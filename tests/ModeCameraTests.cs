@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
 
-/// <summary>Jobs 3 and 5: single and two-player modes with their panels, and the camera with PlayerBoundary.</summary>
+/// <summary>Single and two-player modes with their panels, and the camera with PlayerBoundary.</summary>
 public class ModeCameraTests : SceneTest
 {
     static GameObject ShownPanel()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 11 to 13: knock zones, the plug puzzle and pushable objects, driven by the physics step.</summary>
+/// <summary>Knock zones, the plug puzzle and pushable objects, driven by the physics step.</summary>
 public class PhysicsZoneTests : SceneTest
 {
     static DroneController Drone(string name, Vector3 position, int layer)

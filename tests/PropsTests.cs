@@ -3,7 +3,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 9's MagnetExplode, 15's MenuHider, 22 and 24: props that buttons and animation events drive.</summary>
+/// <summary>Props that buttons and animation events drive: MagnetExplode, MenuHider, RobotTeleporter and DropdownSample.</summary>
 public class PropsTests : SceneTest
 {
     [Fact]

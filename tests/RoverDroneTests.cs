@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
 
-/// <summary>Jobs 1, 2 and 18's wheel: driving the rover and flying the drone in the example's Game scene.</summary>
+/// <summary>Driving the rover and flying the drone in the example's Game scene.</summary>
 public class RoverDroneTests : SceneTest
 {
     [Fact]

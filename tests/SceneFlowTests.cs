@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 14, 15, 16 and 18's gif: the cutscenes, the menu, restarting and the menu's logo.</summary>
+/// <summary>The cutscenes, the menu, restarting and the menu's logo.</summary>
 public class SceneFlowTests : SceneTest
 {
     static void LoadMenu()

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
 
-/// <summary>Jobs 4 and 8: the character switcher and the item that only the rover picks up.</summary>
+/// <summary>The character switcher and the item that only the rover picks up.</summary>
 public class SwitcherPickupTests : SceneTest
 {
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 17 to 21 and 23: faces, texture animation, the trail, facing helpers, hiding and gizmos.</summary>
+/// <summary>Faces, texture animation, the trail, facing helpers, hiding and gizmos.</summary>
 public class VisualTests : SceneTest
 {
     static Camera MainCamera(Vector3 position, Vector3 lookAt)
