@@ -110,14 +110,14 @@ public class CollectPickupTests : SceneTest
     [Fact]
     public void AHeldPushGivesTheSameSpeedAtAnyFrameRate()
     {
+        int[] fps = { 20, 80 };
         var speeds = new float[2];
         for (int i = 0; i < 2; i++)
         {
             LoadGame();
-            int fps = 20 << (2 * i);
             keyboard[Key.Enter].SetPressed(true);
-            for (int f = 0; f < fps / 4; f++)
-                Engine.Frame(1f / fps);
+            for (int f = 0; f < fps[i] / 4; f++)
+                Engine.Frame(1f / fps[i]);
             keyboard[Key.Enter].SetPressed(false);
             speeds[i] = Scenes.Magnet.GetComponent<Rigidbody>().velocity.magnitude;
         }
